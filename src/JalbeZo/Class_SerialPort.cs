@@ -1,0 +1,113 @@
+namespace JalbeZo
+{
+    class Class_SerialPort
+    {
+        /*
+        * 함수명 : Get_ComputerComport()
+        * 기 능 : CCpuSerialPort이 붙어있는 시리얼포트을 알아낸다.
+        */
+        public Comport_Ary_Stru Get_ComputerComport
+        {
+            get
+            {
+                Comport_Ary_Stru struComport;
+                int iIndex = 1;
+                string[] ports = System.IO.Ports.SerialPort.GetPortNames();
+
+                // The array always has 11 slots; slot 0 is left empty so port numbering starts at
+                // 1, matching RFID_Item.iStart.
+                struComport.strComport = new string[11];
+
+                //초기값 공백
+
+                for (iIndex = 0; iIndex < 11; iIndex++)
+                    struComport.strComport[iIndex] = "";
+
+                iIndex = 1;
+                foreach (string port in ports)
+                {
+                    // At most 10 ports are kept; any beyond that are silently dropped.
+                    if (iIndex < 11)
+                    {
+                        struComport.strComport[iIndex] = port;
+                        iIndex++;
+                    }
+                }
+                return struComport;
+            }
+        }
+
+
+        /*
+        * 함수명 : Set_Comport()
+        * 기 능 : Display용 Comport Setting
+        */
+
+        public bool Set_Comport(System.IO.Ports.SerialPort serialPort ,
+                        string strComport,
+                        int iBaudRate,
+                        int iParity,
+                        int iDataBits,
+                        int iStopBits)
+        {
+            bool bRtn;
+
+            try
+            {
+                serialPort.PortName = strComport;
+                serialPort.BaudRate = iBaudRate;
+                // Values follow COMPORT_PARITY; an unknown value leaves the port's current parity
+                // unchanged.
+                switch (iParity)
+                {
+                    case 0:
+                        serialPort.Parity = System.IO.Ports.Parity.None;
+                        break;
+                    case 1:
+                        serialPort.Parity = System.IO.Ports.Parity.Even;
+                        break;
+                    case 2:
+                        serialPort.Parity = System.IO.Ports.Parity.Odd;
+                        break;
+                }
+
+
+
+
+
+                serialPort.DataBits = iDataBits;
+                // Values follow COMPORT_STOPBITS; an unknown value leaves the current stop bits
+                // unchanged.
+                switch (iStopBits)
+                {
+                    case 0:
+                        serialPort.StopBits = System.IO.Ports.StopBits.One;
+                        break;
+                    case 1:
+                        serialPort.StopBits = System.IO.Ports.StopBits.Two;
+                        break;
+                }
+
+
+                // Settings are applied before Open, so an invalid value or a busy port lands in
+                // the catch and returns false.
+                serialPort.Open();
+
+                //기존에 전송된 버퍼 소거
+                serialPort.DiscardInBuffer();
+                serialPort.DiscardOutBuffer();
+
+                bRtn = true;
+            }
+            catch
+            {
+                bRtn = false;
+            }
+
+            return bRtn;
+        }
+
+
+        
+    }
+}
