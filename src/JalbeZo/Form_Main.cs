@@ -546,8 +546,7 @@ namespace JalbeZo
 
         private bool Check_SameRFIDType()
         {
-            // 100 entries keep index i in range for up to 10 ports, even though roles only go up
-            // to 3.
+            // Counts rows per role number, 0 to 3; the array is larger than the roles need.
             struMain.iType = new int[100];
             for (int j = 0; j < 100; j++)
             {
@@ -560,9 +559,10 @@ namespace JalbeZo
                 // Counts rows per role number. For example, roles 1, 1, 0 give iType[1] = 2.
                 struMain.iType[struMain.struCellRFID.struRFID[i].iRFIDType] = struMain.iType[struMain.struCellRFID.struRFID[i].iRFIDType] + 1;
             }
-            for (int i = 1; i <= struMain.iRFIDTotalComport; i++)
+            for (int i = 1; i < RFID_Type.Item_Max; i++)
             {
-                // Starts at 1, so several rows left at "None" never count as a duplicate.
+                // Runs over the roles from 1, so several rows left at "None" never count as a
+                // duplicate.
                 if (struMain.iType[i] > 1)
                 {
                     return true;
