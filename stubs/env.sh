@@ -1,5 +1,5 @@
-# Sourced by stubs/start.sh and tests/run.sh: builds what is missing of the program and of the
-# stand-ins of stubs/ into stubs/bin, registers the Access driver stand-in, and sets the
+# Sourced by stubs/start.sh and tests/run.sh: builds what is missing of the native stand-ins of
+# stubs/ into stubs/bin, registers the Access driver stand-in, and sets the
 # environment in which Mono runs the program with them.
 root=$(cd "$(dirname "${BASH_SOURCE[0]}")/.." && pwd)
 stubs=$root/stubs/bin
@@ -13,7 +13,6 @@ build_library libkernel32.so kernel32.c
 build_library libmodemlines.so modemlines.c -ldl
 build_library libaccessodbc.so accessodbc.c -Wl,--no-as-needed -L"$odbc" -lsqlite3odbc -Wl,-rpath,"$odbc" -ldl
 printf '[Microsoft Access Driver (*.mdb)]\nDriver=%s\n' "$stubs/libaccessodbc.so" > "$stubs/odbcinst.ini"
-dotnet build "$root/stubs/Launcher" -o "$stubs" -nologo -v q >&2
 
 export STUBS=$root/stubs
 export MONO_IOMAP=all

@@ -6,6 +6,7 @@
 # where stubs/scan.sh writes a tag. COM7 stands for a port that can't be opened (it is /dev/null).
 set -e
 . "$(dirname "$0")/env.sh"
+dotnet build "$root/stubs/Launcher" -o "$stubs" -nologo -v q
 ports=("$@")
 [ $# -gt 0 ] || ports=(COM3 COM4 COM5 COM6)
 
