@@ -110,12 +110,13 @@ static int find_value(const char *text, const char *section, const char *key,
 int GetPrivateProfileString(const char *section, const char *key, const char *def,
                             char *returned, int size, const char *file)
 {
-    char *text = read_profile(file);
+    char *text;
     const char *value, *value_end;
     int count;
 
     if (size <= 0)
         return 0;
+    text = read_profile(file);
     if (!def)
         def = "";
     if (!find_value(text, section, key, &value, &value_end)) {
