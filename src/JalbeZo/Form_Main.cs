@@ -409,64 +409,64 @@ namespace JalbeZo
         private void cb_Target1_DropDownClosed(object sender, EventArgs e)
         {
             Set_RFIDType(1);
-            Claer_Flash(1);
+            Clear_Flash(1);
         }
 
         private void cb_Target2_DropDownClosed(object sender, EventArgs e)
         {
             Set_RFIDType(2);
-            Claer_Flash(2);
+            Clear_Flash(2);
 
         }
 
         private void cb_Target3_DropDownClosed(object sender, EventArgs e)
         {
             Set_RFIDType(3);
-            Claer_Flash(3);
+            Clear_Flash(3);
 
         }
 
         private void cb_Target4_DropDownClosed(object sender, EventArgs e)
         {
             Set_RFIDType(4); 
-            Claer_Flash(4);
+            Clear_Flash(4);
         }
 
         private void cb_Target5_DropDownClosed(object sender, EventArgs e)
         {
             Set_RFIDType(5);
-            Claer_Flash(5);
+            Clear_Flash(5);
 
         }
 
         private void cb_Target6_DropDownClosed(object sender, EventArgs e)
         {
             Set_RFIDType(6);
-            Claer_Flash(6);
+            Clear_Flash(6);
         }
 
         private void cb_Target7_DropDownClosed(object sender, EventArgs e)
         {
             Set_RFIDType(7);
-            Claer_Flash(7);
+            Clear_Flash(7);
         }
 
         private void cb_Target8_DropDownClosed(object sender, EventArgs e)
         {
             Set_RFIDType(8);
-            Claer_Flash(8);
+            Clear_Flash(8);
         }
 
         private void cb_Target9_DropDownClosed(object sender, EventArgs e)
         {
             Set_RFIDType(9);
-            Claer_Flash(9);
+            Clear_Flash(9);
         }
 
         private void cb_Target10_DropDownClosed(object sender, EventArgs e)
         {
             Set_RFIDType(10);
-            Claer_Flash(10);
+            Clear_Flash(10);
         }
 
         private void Set_RFIDType(int iAry)
@@ -511,7 +511,7 @@ namespace JalbeZo
         /// <summary>
         /// Stops the flashing and disables the list, so the choice stays fixed until Clear.
         /// </summary>
-        private void Claer_Flash(int iAry)
+        private void Clear_Flash(int iAry)
         {
             Class_Invoke Pub_Invoke = new Class_Invoke();
             struMain.struCellRFID.struRFID[iAry].struFlash.bShow = false;
@@ -530,7 +530,7 @@ namespace JalbeZo
                 {
                     // Resets only rows not in use. In-use rows keep their message and stay
                     // disabled.
-                    Claer_Flash(i);
+                    Clear_Flash(i);
                     struMain.struCellRFID.struRFID[i].iRFIDType = 0;
                     struMain.struCellRFID.struRFID[i].cbTarget.Enabled = false;
                     struMain.struCellRFID.struRFID[i].lblScanValue.Text = "";
