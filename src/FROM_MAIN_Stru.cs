@@ -21,7 +21,7 @@ public struct FROM_MAIN_Stru
     /// Each entry holds an RFID_Type value, 0 to Item_Max.
     /// </summary>
     public int[] iType;      //rfid type ( 0~4 )
-    public JalbeZo.UserCtrl_Comport[] csmmcRFID;
+    public JalbeZo.UserCtrl_Comport[] mcRFID;
     public bool bDispenser;    //usercontor grop 과 별개의 Dispenser 사용여부 :만일false라면 ini저장 re-file하지 않는다.
     public bool bCAMS1000;    //usercontor grop 과 별개의 CASM1000 사용여부 :만일false라면 ini저장 re-file하지 않는다.
     public bool bColorCans;       // 색소용기 RFID 사용여부

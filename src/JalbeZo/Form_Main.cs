@@ -118,10 +118,10 @@ namespace JalbeZo
         {
             // Sized count + 1 so the index matches the slot number. Element 0 is created but never
             // subscribed or opened.
-            struMain.csmmcRFID = new UserCtrl_Comport[struMain.iRFIDTotalComport + 1];
+            struMain.mcRFID = new UserCtrl_Comport[struMain.iRFIDTotalComport + 1];
             for (int i = 0; i <= struMain.iRFIDTotalComport; i++)
             {
-                struMain.csmmcRFID[i] = new UserCtrl_Comport();
+                struMain.mcRFID[i] = new UserCtrl_Comport();
             }
 
             bool bFlag = false;
@@ -129,7 +129,7 @@ namespace JalbeZo
             for (int i = 1; i <= struMain.iRFIDTotalComport; i++)
             {
                 bFlag = false;
-                struMain.csmmcRFID[i].OnRFID_GetValue += new UserCtrl_Comport.RFID_GetValueEventHandler(mcRFID_GetValue);
+                struMain.mcRFID[i].OnRFID_GetValue += new UserCtrl_Comport.RFID_GetValueEventHandler(mcRFID_GetValue);
 
                 // get current comport
                 string strCurrentComport = struMain.struCellRFID.struRFID[i].lblComport.Text;
@@ -138,10 +138,10 @@ namespace JalbeZo
                 string strCurrentIndex = strCurrentComport.Substring(3, strCurrentComport.Length - 3);
 
                 // try to open com port
-                struMain.csmmcRFID[i].Comport = struMain.struCellRFID.struRFID[i].lblComport.Text;
+                struMain.mcRFID[i].Comport = struMain.struCellRFID.struRFID[i].lblComport.Text;
 
                 // clear error code, null value is noramal.
-                string strErrorMsg = struMain.csmmcRFID[i].InitStatus;
+                string strErrorMsg = struMain.mcRFID[i].InitStatus;
                 // An empty InitStatus means the port opened without error. Any other text is shown
                 // in yellow on that row.
                 if (strErrorMsg != "")
@@ -176,7 +176,7 @@ namespace JalbeZo
                         struMain.strInusedMsg = "iCAMS1000 Using";
                         Disable_Item(strCurrentComport, struMain.strInusedMsg);
                     }
-                    else if (struMain.csmmcRFID[i].ComportStatus != true)
+                    else if (struMain.mcRFID[i].ComportStatus != true)
                     {
                         struMain.strInusedMsg = "in Using";
                         Disable_Item(strCurrentComport, struMain.strInusedMsg);
@@ -643,8 +643,8 @@ namespace JalbeZo
         {
             for (int i = 1; i <= struMain.iRFIDTotalComport; i++)
             {
-                // csmmcRFID is created during Load, so this relies on Load having run.
-                struMain.csmmcRFID[i].CloseComport();
+                // mcRFID is created during Load, so this relies on Load having run.
+                struMain.mcRFID[i].CloseComport();
             }
         }
 
