@@ -60,8 +60,8 @@ public struct RFID_ITEM_Stru
 
 public struct UserCtrl_Comport_Stru
 {
-    public bool b2;
-    public bool b3;
+    public bool bSTX;
+    public bool bETX;
     public bool bRFID;
     public string strReceive;
     public string strErrorMsg;

@@ -115,23 +115,23 @@ namespace JalbeZo
             switch (bData)
             {
                 case STX:
-                    struComport.b2 = true;
-                    struComport.b3 = false;
+                    struComport.bSTX = true;
+                    struComport.bETX = false;
                     struComport.strReceive = "";
                     break;
                 case ETX:
-                    struComport.b3 = struComport.b2;
+                    struComport.bETX = struComport.bSTX;
                     break;
                 default:
-                    if (struComport.b2)
+                    if (struComport.bSTX)
                         struComport.strReceive += (char)bData;
                     break;
             }
 
-            struComport.bRFID = struComport.b2 && struComport.b3;
+            struComport.bRFID = struComport.bSTX && struComport.bETX;
             if (struComport.bRFID)
             {
-                struComport.b2 = false;
+                struComport.bSTX = false;
                 struComport.struRFID.strRFID = struComport.strReceive;
                 if (OnRFID_GetValue != null)
                     OnRFID_GetValue(this, new RFID_GetValueEventArgs(struComport.struRFID));
