@@ -11,23 +11,23 @@ namespace JalbeZo
             get
             {
                 Comport_Ary_Stru struComport;
-                int iIndex = 1;
+                int iIndex = RFID_Item.iStart;
                 string[] ports = System.IO.Ports.SerialPort.GetPortNames();
 
                 // The array always has 11 slots; slot 0 is left empty so port numbering starts at
                 // 1, matching RFID_Item.iStart.
-                struComport.strComport = new string[11];
+                struComport.strComport = new string[RFID_Item.Max];
 
                 //초기값 공백
 
-                for (iIndex = 0; iIndex < 11; iIndex++)
+                for (iIndex = 0; iIndex < RFID_Item.Max; iIndex++)
                     struComport.strComport[iIndex] = "";
 
-                iIndex = 1;
+                iIndex = RFID_Item.iStart;
                 foreach (string port in ports)
                 {
                     // At most 10 ports are kept; any beyond that are silently dropped.
-                    if (iIndex < 11)
+                    if (iIndex < RFID_Item.Max)
                     {
                         struComport.strComport[iIndex] = port;
                         iIndex++;
@@ -60,13 +60,13 @@ namespace JalbeZo
                 // unchanged.
                 switch (iParity)
                 {
-                    case 0:
+                    case COMPORT_PARITY.iNone:
                         serialPort.Parity = System.IO.Ports.Parity.None;
                         break;
-                    case 1:
+                    case COMPORT_PARITY.iEven:
                         serialPort.Parity = System.IO.Ports.Parity.Even;
                         break;
-                    case 2:
+                    case COMPORT_PARITY.iOdd:
                         serialPort.Parity = System.IO.Ports.Parity.Odd;
                         break;
                 }
@@ -80,10 +80,10 @@ namespace JalbeZo
                 // unchanged.
                 switch (iStopBits)
                 {
-                    case 0:
+                    case COMPORT_STOPBITS.i1Bits:
                         serialPort.StopBits = System.IO.Ports.StopBits.One;
                         break;
-                    case 1:
+                    case COMPORT_STOPBITS.i2Bits:
                         serialPort.StopBits = System.IO.Ports.StopBits.Two;
                         break;
                 }
