@@ -19,14 +19,14 @@ namespace JalbeZo
 
             // Slot 0 is never used, so slots 1 to 10 line up with the ten screen rows and their
             // control names.
-            struMain.struCellRFID.struRFID = new RFID_ITEM_Stru[11];
+            struMain.struCellRFID.struRFID = new RFID_ITEM_Stru[RFID_Item.Max];
             // Holds a count per role number 0 to 3. Check_SameRFIDType replaces it with a larger
             // array before counting.
-            struMain.iType = new int[4];
+            struMain.iType = new int[RFID_Type.Item_Max];
 
             // A missing key reads as 1, so both in-use checks start switched on.
-            struMain.bCAMS1000 = Convert.ToBoolean(Pub_Ini.GetInt("C:\\MelroRia\\Profile\\iCAMS.ini", "SCAN_COMPORT", "iCAMS1000", 1));
-            struMain.bDispenser = Convert.ToBoolean(Pub_Ini.GetInt("C:\\MelroRia\\Profile\\iCAMS.ini", "SCAN_COMPORT", "DISPENSER", 1));
+            struMain.bCAMS1000 = Convert.ToBoolean(Pub_Ini.GetInt(Save_Info.Cyverio_iCams, "SCAN_COMPORT", "iCAMS1000", 1));
+            struMain.bDispenser = Convert.ToBoolean(Pub_Ini.GetInt(Save_Info.Cyverio_iCams, "SCAN_COMPORT", "DISPENSER", 1));
             
             // update check menu items
             dispenserToolStripMenuItem.Checked = struMain.bDispenser;
@@ -216,14 +216,14 @@ namespace JalbeZo
             Class_Invoke Pub_Invoke = new Class_Invoke();
 
             Pub_Invoke.cb_InvokeReset(this, struMain.struCellRFID.struRFID[iAry].cbTarget);
-            Pub_Invoke.cb_InvokeItemAdd(this, struMain.struCellRFID.struRFID[iAry].cbTarget, "None");
+            Pub_Invoke.cb_InvokeItemAdd(this, struMain.struCellRFID.struRFID[iAry].cbTarget, RFID_Type.Name_None);
 
             if (struMain.bColorCans)
-                Pub_Invoke.cb_InvokeItemAdd(this, struMain.struCellRFID.struRFID[iAry].cbTarget, "Color Cans");
+                Pub_Invoke.cb_InvokeItemAdd(this, struMain.struCellRFID.struRFID[iAry].cbTarget, RFID_Type.Name_ColorCans);
             if (struMain.bLowConcSolution)
-                Pub_Invoke.cb_InvokeItemAdd(this, struMain.struCellRFID.struRFID[iAry].cbTarget, "Low Conc. Solution Bottle");
+                Pub_Invoke.cb_InvokeItemAdd(this, struMain.struCellRFID.struRFID[iAry].cbTarget, RFID_Type.Name_LowConc);
             if (struMain.bHighConcSolution)
-                Pub_Invoke.cb_InvokeItemAdd(this, struMain.struCellRFID.struRFID[iAry].cbTarget, "High Conc. Solution Bottle");
+                Pub_Invoke.cb_InvokeItemAdd(this, struMain.struCellRFID.struRFID[iAry].cbTarget, RFID_Type.Name_HighConc);
 
             Pub_Invoke.cb_InvokeSelectIndex(this, struMain.struCellRFID.struRFID[iAry].cbTarget, 0);
             Pub_Invoke.cb_InvokeEnable(this, struMain.struCellRFID.struRFID[iAry].cbTarget, true);
@@ -245,7 +245,7 @@ namespace JalbeZo
                 {
                     if (!struMain.struCellRFID.struRFID[i].bUsing)
                     {
-                        if(struMain.struCellRFID.struRFID[i].iRFIDType == 0)
+                        if(struMain.struCellRFID.struRFID[i].iRFIDType == RFID_Type.Item_None)
                         {
                             Init_cbTarget(i);
                             Pub_Invoke.lbl_InvokeSetText(this, struMain.struCellRFID.struRFID[i].lblScanValue, e.Info.strRFID);
@@ -300,21 +300,21 @@ namespace JalbeZo
             // Init 
             struMain.strInusedMsg = "";
             saveToolStripMenuItem.Enabled = false;
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < RFID_Type.Item_Max; i++)
             {
                 struMain.iType[i] = 0;
             }
 
             // Covers all ten slots, not just the found ports, because the port count is not known
             // yet.
-            for (int i = 1; i < 11; i++)
+            for (int i = RFID_Item.iStart; i < RFID_Item.Max; i++)
             {
                 struMain.struCellRFID.struRFID[i].lblComport.Text = "";
                 struMain.struCellRFID.struRFID[i].lblScanValue.Text = "";
                 struMain.struCellRFID.struRFID[i].strComport = "";
                 struMain.struCellRFID.struRFID[i].struFlash.bShow = false;
                 struMain.struCellRFID.struRFID[i].struFlash.bFlash = false;
-                struMain.struCellRFID.struRFID[i].iRFIDType = 0;
+                struMain.struCellRFID.struRFID[i].iRFIDType = RFID_Type.Item_None;
                 struMain.struCellRFID.struRFID[i].bUsing = false;
 
                 struMain.struCellRFID.struRFID[i].iComport = 0;
@@ -324,14 +324,14 @@ namespace JalbeZo
 
         private void Set_RFID_TargetList()
         {
-            for (int i = 1; i < 11; i++)
+            for (int i = RFID_Item.iStart; i < RFID_Item.Max; i++)
             {
                 struMain.struCellRFID.struRFID[i].cbTarget.Items.Clear();
             }
-            for (int i = 1; i < 11; i++)
+            for (int i = RFID_Item.iStart; i < RFID_Item.Max; i++)
             {
                 // "None" is index 0, and Get_TypeNumber maps it to role 0.
-                struMain.struCellRFID.struRFID[i].cbTarget.Items.Add("None");
+                struMain.struCellRFID.struRFID[i].cbTarget.Items.Add(RFID_Type.Name_None);
                 struMain.struCellRFID.struRFID[i].cbTarget.SelectedIndex = 0;
             }
         }
@@ -346,9 +346,9 @@ namespace JalbeZo
 
             Comport_Ary_Stru strCommAry;
 
-            strCommAry.strComport = new string[11];
+            strCommAry.strComport = new string[RFID_Item.Max];
 
-            for (int i = 0; i < 11; i++)
+            for (int i = 0; i < RFID_Item.Max; i++)
             {
                 strCommAry.strComport[i] = "";
             }
@@ -357,7 +357,7 @@ namespace JalbeZo
             // are not kept.
             strCommAry = Pub_Sp.Get_ComputerComport;
 
-            for (int i = 1; i < 11; i++)
+            for (int i = RFID_Item.iStart; i < RFID_Item.Max; i++)
             {
                 
                 struMain.struCellRFID.struRFID[i].strComport = strCommAry.strComport[i];
@@ -477,13 +477,13 @@ namespace JalbeZo
             // it. Choosing "None" clears no flag but still enables Save.
             switch(struMain.struCellRFID.struRFID[iAry].iRFIDType)
             {
-                case 1:
+                case RFID_Type.Item_ColorCans:
                     struMain.bColorCans = false;
                     break;
-                case 2:
+                case RFID_Type.Item_LowConc:
                     struMain.bLowConcSolution = false;
                     break;
-                case 3:
+                case RFID_Type.Item_HighConc:
                     struMain.bHighConcSolution = false;
                     break;
             }
@@ -495,14 +495,14 @@ namespace JalbeZo
         /// </summary>
         private int Get_TypeNumber(string strType)
         {
-            int iType = 0;
+            int iType = RFID_Type.Item_None;
 
-            if (strType == "Color Cans")
-                iType = 1;
-            else if (strType == "Low Conc. Solution Bottle")
-                iType = 2;
-            else if (strType == "High Conc. Solution Bottle")
-                iType = 3;
+            if (strType == RFID_Type.Name_ColorCans)
+                iType = RFID_Type.Item_ColorCans;
+            else if (strType == RFID_Type.Name_LowConc)
+                iType = RFID_Type.Item_LowConc;
+            else if (strType == RFID_Type.Name_HighConc)
+                iType = RFID_Type.Item_HighConc;
             return iType;
         }
 
@@ -531,7 +531,7 @@ namespace JalbeZo
                     // Resets only rows not in use. In-use rows keep their message and stay
                     // disabled.
                     Clear_Flash(i);
-                    struMain.struCellRFID.struRFID[i].iRFIDType = 0;
+                    struMain.struCellRFID.struRFID[i].iRFIDType = RFID_Type.Item_None;
                     struMain.struCellRFID.struRFID[i].cbTarget.Enabled = false;
                     struMain.struCellRFID.struRFID[i].lblScanValue.Text = "";
                     struMain.struCellRFID.struRFID[i].cbTarget.SelectedIndex = 0;
@@ -547,8 +547,8 @@ namespace JalbeZo
         private bool Check_SameRFIDType()
         {
             // Counts rows per role number, 0 to 3; the array is larger than the roles need.
-            struMain.iType = new int[100];
-            for (int j = 0; j < 100; j++)
+            struMain.iType = new int[RFID_Type.iMaxAry];
+            for (int j = 0; j < RFID_Type.iMaxAry; j++)
             {
                 struMain.iType[j] = 0;
             }
@@ -579,22 +579,20 @@ namespace JalbeZo
         {
             Class_Ini Pub_Ini = new Class_Ini();
 
-            string strGroup = "";
             string strItem = "";
-            strGroup = "RFID";
             switch (iType)
             {
-                case 1:
-                    strItem = "PRODUCT_CODE";
+                case RFID_Type.Item_ColorCans:
+                    strItem = Save_Info.KEY_RFID_PRODUCTCODE;
                     break;
-                case 2:
-                    strItem = "LOWCONC_BOTTLE";
+                case RFID_Type.Item_LowConc:
+                    strItem = Save_Info.KEY_RFID_LOWCONCSOLUTIONBOTTLE;
                     break;
-                case 3:
-                    strItem = "HIGHCONC_SOLUTION_BOTTLE";
+                case RFID_Type.Item_HighConc:
+                    strItem = Save_Info.KEY_RFID_HIGHCONC_SOLUTIONBOTTLE;
                     break;
             }
-            Pub_Ini.WriteInt("C:\\MelroRia\\Profile\\iCAMS.ini", strGroup, strItem, iCommport);
+            Pub_Ini.WriteInt(Save_Info.Cyverio_iCams, Save_Info.SECTION_RFID, strItem, iCommport);
 
         }
 
@@ -605,30 +603,30 @@ namespace JalbeZo
                 // A row that is still flashing was scanned but never given a role.
                 if (struMain.struCellRFID.struRFID[i].struFlash.bShow == true)
                 {
-                    MessageBox.Show(this, "Find Comport unsetting !" , "Error", MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1);
+                    MessageBox.Show(this, Dialog_Message_Info.RFID_ComportUnSetting , "Error", MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1);
                     return;
                 }
             }
 
             if (Check_SameRFIDType())
             {
-                MessageBox.Show(this, "Find many Comrports was setting same RFID type" , "Warning", MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1);
+                MessageBox.Show(this, Dialog_Message_Info.RFID_SameType , "Warning", MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1);
                 return;
             }
 
             // clear old set
-            Save_RFID(1, 0);
+            Save_RFID(RFID_Type.Item_ColorCans, 0);
             // All three keys are zeroed first, so a role no longer assigned ends up as 0 in the
             // file.
-            Save_RFID(2, 0);
-            Save_RFID(3, 0);
+            Save_RFID(RFID_Type.Item_LowConc, 0);
+            Save_RFID(RFID_Type.Item_HighConc, 0);
                
             // set new value
             for (int i = 1; i <= struMain.iRFIDTotalComport; i++)
             {
                 if (struMain.struCellRFID.struRFID[i].lblComport.Text != "")
                 {
-                    if (struMain.struCellRFID.struRFID[i].iRFIDType != 0)
+                    if (struMain.struCellRFID.struRFID[i].iRFIDType != RFID_Type.Item_None)
                     {
                         // The port number comes from the name, e.g. "COM7" gives 7.
                         int iCommport = Convert.ToInt32(struMain.struCellRFID.struRFID[i].strComport.Substring(3, struMain.struCellRFID.struRFID[i].strComport.Length - 3));
@@ -636,7 +634,7 @@ namespace JalbeZo
                     }
                 }
             }
-            MessageBox.Show(this, "Save Complete", this.Text, MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1);
+            MessageBox.Show(this, Dialog_Message_Info.SaveComplete, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1);
         }
 
         private void Close_Comport()
@@ -665,7 +663,7 @@ namespace JalbeZo
             struMain.bDispenser = !struMain.bDispenser;
 
             // write to ini file
-            Pub_Ini.WriteInt("C:\\MelroRia\\Profile\\iCAMS.ini", "SCAN_COMPORT", "DISPENSER", Convert.ToInt32(struMain.bDispenser));
+            Pub_Ini.WriteInt(Save_Info.Cyverio_iCams, "SCAN_COMPORT", "DISPENSER", Convert.ToInt32(struMain.bDispenser));
 
             // check item
             dispenserToolStripMenuItem.Checked = struMain.bDispenser;
@@ -679,7 +677,7 @@ namespace JalbeZo
             struMain.bCAMS1000 = !struMain.bCAMS1000;
 
             // write to ini file
-            Pub_Ini.WriteInt("C:\\MelroRia\\Profile\\iCAMS.ini", "SCAN_COMPORT", "iCAMS1000", Convert.ToInt32(struMain.bCAMS1000));
+            Pub_Ini.WriteInt(Save_Info.Cyverio_iCams, "SCAN_COMPORT", "iCAMS1000", Convert.ToInt32(struMain.bCAMS1000));
 
             // check item
             iCAMS1000ToolStripMenuItem.Checked = struMain.bCAMS1000;
