@@ -98,7 +98,6 @@ namespace JalbeZo
 
         private void Set_ErrorMsg(string strComport, string strMsg)
         {
-            Class_Invoke Pub_Invoke = new Class_Invoke();
             // Loops bounded by iRFIDTotalComport assume the found ports fill slots 1..n with no
             // gaps.
             for (int i = 1; i <= struMain.iRFIDTotalComport; i++)
@@ -344,18 +343,7 @@ namespace JalbeZo
 
             struMain.iRFIDTotalComport = 0;
 
-            Comport_Ary_Stru strCommAry;
-
-            strCommAry.strComport = new string[RFID_Item.Max];
-
-            for (int i = 0; i < RFID_Item.Max; i++)
-            {
-                strCommAry.strComport[i] = "";
-            }
-
-            // Replaces the array filled above with the one returned, so the blank entries set here
-            // are not kept.
-            strCommAry = Pub_Sp.Get_ComputerComport;
+            Comport_Ary_Stru strCommAry = Pub_Sp.Get_ComputerComport;
 
             for (int i = RFID_Item.iStart; i < RFID_Item.Max; i++)
             {
